@@ -1,0 +1,42 @@
+using UnityEngine;
+using ChartboostSDK;
+
+/// <summary>
+/// Wrapper that shows a Chartboost interstitial only after m_bInitialized is true.
+/// </summary>
+public class TGChartboost : MonoBehaviour {
+
+	private bool m_bInitialized = false;
+
+	// Use this for initialization
+	void Start () {
+
+	}
+
+	public void Initialize() {
+	}
+
+	public bool IsAdsReady() {
+		return (m_bInitialized ? Chartboost.hasInterstitial(CBLocation.Default) : false);
+	}
+
+	public void ShowInterstitial() {
+		if (m_bInitialized && Chartboost.hasInterstitial (CBLocation.Default)) {
+			Chartboost.showInterstitial(CBLocation.Default);
+		}
+	}
+	
+	private void didCloseInterstitial(CBLocation location) {
+		Debug.Log ("TGChartboost::didCloseInterstitialEvent: " + location);
+		// Requires a TGCustomAds on the same object; the closed location is cached again so the
+		// next ad can load.
+		GetComponent<TGCustomAds> ().OnInterstitialClosed ();
+		Chartboost.cacheInterstitial (location);
+	}
+	
+	private void didCacheInterstitial(CBLocation location) {
+		Debug.Log ("TGChartboost::didCacheInterstitialEvent: " + location);
+		GetComponent<TGCustomAds> ().OnInterstitialLoaded ();
+	}
+
+}
