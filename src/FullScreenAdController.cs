@@ -191,6 +191,7 @@ public class FullScreenAdController : MonoBehaviour {
           // starts caching the next ad.
           customAds.m_fullScreenAdsReady = false;
           customAds.CacheNextFullScreenAds();
+          gameObject.transform.position = new Vector3(0.0f, gameObject.transform.position.y, gameObject.transform.position.z);
 				}
 			}
 			if(!bFlag)
