@@ -1,5 +1,6 @@
 // Stand-in for PreviewLabs.PlayerPrefs, a free script that no registry serves: values are kept in
 // memory, read from a file on first use and written to it by Flush.
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -7,7 +8,7 @@ namespace PreviewLabs
 {
 	public static class PlayerPrefs
 	{
-		static string s_folder = ".";
+		static string s_folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Archery");
 		static Dictionary<string, string> s_values;
 
 		/// <summary>A setting: the folder of the prefs file. Setting it drops what was read.</summary>

@@ -10,8 +10,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name = "";
+		string m_name = "";
 		internal bool m_destroyed;
+
+		public virtual string name { get { return m_name; } set { m_name = value; } }
 
 		/// <summary>As in Unity, a destroyed object counts as null.</summary>
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
@@ -102,7 +104,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
-			c.name = name;
 			m_components.Add(c);
 			return c;
 		}
@@ -130,6 +131,9 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_gameObject;
+
+		/// <summary>The name of the component's object, as in Unity.</summary>
+		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
