@@ -46,6 +46,13 @@ public class TGCustomAds : MonoBehaviour {
 			yield break;
 		}
 
+		Uri listUri;
+
+		if(!Uri.TryCreate(m_appsListLink, UriKind.Absolute, out listUri))
+		{
+			listUri	= new Uri(System.IO.Path.GetFullPath(m_appsListLink));
+		}
+
 		foreach(string line in list.text.Split('\n'))
 		{
 			string[] fields	= line.TrimEnd('\r').Split('\t');
@@ -59,10 +66,10 @@ public class TGCustomAds : MonoBehaviour {
 			app.m_pid					= fields[0];
 			app.m_title					= fields[1];
 			app.m_description			= fields[2];
-			app.m_imageLink				= Resolve(fields[3]);
+			app.m_imageLink				= Resolve(listUri, fields[3]);
 			app.m_applink				= fields[4];
 			app.m_packagename			= fields[5];
-			app.m_FullScreenAdImageLink	= Resolve(fields[6]);
+			app.m_FullScreenAdImageLink	= Resolve(listUri, fields[6]);
 			m_apps.Add(app);
 		}
 
@@ -85,21 +92,9 @@ public class TGCustomAds : MonoBehaviour {
 		CacheNextFullScreenAds();
 	}
 
-	private string Resolve(string link)
+	private static string Resolve(Uri listUri, string link)
 	{
-		if(link.Length == 0)
-		{
-			return link;
-		}
-
-		Uri listUri;
-
-		if(!Uri.TryCreate(m_appsListLink, UriKind.Absolute, out listUri))
-		{
-			listUri	= new Uri(System.IO.Path.GetFullPath(m_appsListLink));
-		}
-
-		return new Uri(listUri, link).ToString();
+		return link.Length == 0 ? link : new Uri(listUri, link).ToString();
 	}
 
 	public int GetFullScreenIntervalCount()

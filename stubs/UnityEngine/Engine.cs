@@ -79,6 +79,9 @@ namespace UnityEngine
 			return Live().SelectMany(g => g.m_components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 		}
 
+		/// <summary>Whether the behaviour's object is still in the scene and active, this far into the frame.</summary>
+		static bool Running(MonoBehaviour b) { return b.gameObject.inScene && b.gameObject.activeInHierarchy; }
+
 		/// <summary>Runs frames of step seconds for the given time.</summary>
 		public static void Run(float seconds, float step)
 		{
@@ -93,12 +96,12 @@ namespace UnityEngine
 				Time.deltaTime = deltaTime;
 				Time.time += deltaTime;
 				Time.frameCount++;
-				foreach (MonoBehaviour b in Behaviours())
-					if (!b.m_enableCalled) { b.m_enableCalled = true; Call(b, "OnEnable", null); }
 				List<MonoBehaviour> behaviours = Behaviours();
 				foreach (MonoBehaviour b in behaviours)
+					if (!b.m_enableCalled) { b.m_enableCalled = true; Call(b, "OnEnable", null); }
+				foreach (MonoBehaviour b in behaviours)
 				{
-					if (b.m_started || !b.gameObject.inScene)
+					if (b.m_started || !Running(b))
 						continue;
 					b.m_started = true;
 					IEnumerator routine = Call(b, "Start", null) as IEnumerator;
@@ -106,7 +109,7 @@ namespace UnityEngine
 						b.StartCoroutine(routine);
 				}
 				foreach (MonoBehaviour b in behaviours)
-					if (b.gameObject.inScene && b.gameObject.activeInHierarchy)
+					if (Running(b))
 						Call(b, "Update", null);
 				RunInvokes();
 				RunRoutines();
@@ -209,7 +212,7 @@ namespace UnityEngine
 		{
 			foreach (Routine r in s_routines.ToArray())
 			{
-				if (!r.m_owner || !r.m_owner.gameObject.inScene || !r.m_owner.gameObject.activeInHierarchy)
+				if (!r.m_owner || !Running(r.m_owner))
 				{
 					s_routines.Remove(r);
 					continue;
