@@ -76,9 +76,13 @@ public static class Levels
 
 		GameObject menu = new GameObject("MenuController");
 		menu.tag = "MenuController";
-		menu.AddComponent<MenuController>().m_ratingScreenPrefab = RatingScreen();
+		MenuController controller = menu.AddComponent<MenuController>();
+		controller.m_ratingScreenPrefab = RatingScreen();
+		controller.m_buttonAudioClip = new AudioClip("button");
+		Button("PlayButton", 0, 0.5f, 0, null, 2, 1);
 
 		TGAdsBarController bar = new GameObject("AdsBar").AddComponent<TGAdsBarController>();
+		controller.m_adsBarController = bar;
 		bar.m_buttons = new GameObject[3];
 		bar.m_titles = new TextMesh[3];
 		for (int i = 0; i < 3; i++)
@@ -114,7 +118,10 @@ public static class Levels
 
 	static GameObject GameOverScreen()
 	{
-		GameObject screen = Engine.MakePrefab(Sprite("GameOverScreen", 0, 0, -2));
+		// The screen's background takes the touches on it: a box over the whole screen on the root,
+		// which stands half a unit behind the screen's buttons and in front of the play.
+		GameObject screen = Engine.MakePrefab(Sprite("GameOverScreen", 0, 0, -1.5f));
+		Box(screen, 15, 9);
 		GameOverScreenController controller = screen.AddComponent<GameOverScreenController>();
 		controller.m_buttonAudioClip = new AudioClip("button");
 		controller.m_scoreLabel = Label("RoundScoreLabel", 0, 1.5f, -2, screen);
@@ -127,7 +134,9 @@ public static class Levels
 
 	static GameObject RatingScreen()
 	{
-		GameObject screen = Engine.MakePrefab(Sprite("RatingScreen", 0, 0, -3));
+		// A background box as on the game over screen, behind the dialog and its featured apps.
+		GameObject screen = Engine.MakePrefab(Sprite("RatingScreen", 0, 0, -2.5f));
+		Box(screen, 15, 9);
 		RatingScreenController controller = screen.AddComponent<RatingScreenController>();
 		controller.m_dialogUX = Sprite("Dialog", 0, -1.5f, -3, screen);
 		controller.m_cancelButton = Button("CancelButton", -2, -1.5f, -3, controller.m_dialogUX, 1.6f, 0.8f);

@@ -20,6 +20,12 @@ public class TGChartboost : MonoBehaviour {
 		m_bInitialized = true;
 	}
 
+	// The events are static, so the handlers go with this object.
+	void OnDestroy() {
+		Chartboost.didCacheInterstitial -= didCacheInterstitial;
+		Chartboost.didCloseInterstitial -= didCloseInterstitial;
+	}
+
 	public bool IsAdsReady() {
 		return (m_bInitialized ? Chartboost.hasInterstitial(CBLocation.Default) : false);
 	}

@@ -8,7 +8,7 @@ namespace PreviewLabs
 {
 	public static class PlayerPrefs
 	{
-		static string s_folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Archery");
+		static string s_folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Archery");
 		static Dictionary<string, string> s_values;
 
 		/// <summary>A setting: the folder of the prefs file. Setting it drops what was read.</summary>

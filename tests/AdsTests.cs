@@ -58,8 +58,6 @@ public class AdsTests : GameTest
 		Assert.Equal(new[] { "Bubble Pop ..", "Space Runner", "Word Hunt D.." }, bar.m_titles.Select(t => t.text));
 		TGApp second = GameObject.FindGameObjectWithTag("TGCustomAds").GetComponent<TGCustomAds>().m_appsWithIcon[1];
 		Assert.Same(second.m_imageTexture2D, bar.m_buttons[1].renderer.material.mainTexture);
-		bar.TappedOnButton("AppImage2");
-		Assert.Contains("url opened: https://example.com/apps/space-runner", Engine.Lines);
 		bar.SetIconsVisible(false);
 		Assert.All(bar.m_buttons, b => Assert.False(b.activeSelf));
 		bar.SetIconsVisible(true);
@@ -132,13 +130,20 @@ public class AdsTests : GameTest
 	[Fact]
 	public void TheChartboostInterstitialShowsOnceInitializedAndIsCachedAgain()
 	{
-		Recorder recorder;
-		TGCustomAds ads = NewAds("missing/apps.txt", out recorder);
-		TGChartboost chartboost = ads.gameObject.AddComponent<TGChartboost>();
+		Levels.AppsListLink = "missing/apps.txt";
+		Engine.LoadLevel("Menu");
+		Frame();
+		Engine.LoadLevel("Menu");
+		GameObject go = GameObject.FindGameObjectWithTag("TGCustomAds");
+		TGChartboost chartboost = go.GetComponent<TGChartboost>();
+		Recorder recorder = go.AddComponent<Recorder>();
+		go.GetComponent<TGCustomAds>().SetDelegate(go);
 		Assert.False(chartboost.IsAdsReady());
 		chartboost.ShowInterstitial();
+		Engine.Lines.Clear();
 		Frame();
 		Assert.Equal(0, Count("chartboost interstitial shown: Default"));
+		Assert.Equal(1, Count("log: TGChartboost::didCacheInterstitialEvent: Default"));
 		Assert.True(chartboost.IsAdsReady());
 		Assert.Equal(new[] { "available" }, recorder.m_calls);
 		chartboost.ShowInterstitial();

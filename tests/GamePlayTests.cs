@@ -194,6 +194,8 @@ public class GamePlayTests : GameTest
 		Assert.Equal(14, Prefs.GetInt("CurrentScore"));
 		Assert.Equal(14, Prefs.GetInt("HighScore"));
 		Assert.True(Prefs.GetBool("ShowHighCelebration"));
+		ShootAndWait(1.5f, 0);
+		Assert.Equal("-1", Text("ChancesLabel"));
 	}
 
 	[Fact]
@@ -223,10 +225,12 @@ public class GamePlayTests : GameTest
 		Assert.Equal(1, Count("sound: button"));
 		Vector3 target = Target().position;
 		string time = Text("TimeLabel");
+		Shoot(1.5f, 0);
 		Run(2);
 		Tap("PauseButton");
 		Assert.Equal(target, Target().position);
 		Assert.Equal(time, Text("TimeLabel"));
+		Assert.Equal("20", Text("ChancesLabel"));
 		Assert.Single(All<RatingScreenController>());
 		Tap("CancelButton");
 		Run(0.2f);

@@ -24,8 +24,6 @@ public abstract class GameTest
 		SetStatic(typeof(GameOverScreenController), "m_adsShowCount", 100);
 		Levels.AppsListLink = Path.Combine(AppContext.BaseDirectory, "ads", "apps.txt");
 		Levels.Register();
-		foreach (string e in new[] { "didCacheInterstitial", "didCloseInterstitial" })
-			SetStatic(typeof(ChartboostSDK.Chartboost), e, null);
 	}
 
 	protected static GameController Game() { return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>(); }

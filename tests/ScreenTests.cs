@@ -150,4 +150,22 @@ public class ScreenTests : GameTest
 		Key(KeyCode.Escape);
 		Assert.Single(All<RatingScreenController>());
 	}
+
+	[Fact]
+	public void MenuTapsOpenTheTappedAppAndPlayButNothingUnderTheDialog()
+	{
+		Engine.LoadLevel("Menu");
+		Frame();
+		Tap("AppImage2");
+		Assert.Contains("url opened: https://example.com/apps/space-runner", Engine.Lines);
+		Assert.Equal(1, Count("sound: button"));
+		Key(KeyCode.Escape);
+		Engine.Lines.Clear();
+		Tap("AppImage1");
+		Assert.Empty(Engine.Lines);
+		Tap("CancelButton");
+		Run(0.2f);
+		Tap("PlayButton");
+		Assert.Equal("GamePlay", Engine.LevelName);
+	}
 }

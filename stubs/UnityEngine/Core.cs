@@ -158,6 +158,11 @@ namespace UnityEngine
 			get { return m_position; }
 			set
 			{
+				if (float.IsNaN(value.x) || float.IsNaN(value.y) || float.IsNaN(value.z))
+				{
+					Debug.Log(name + ": a position that holds NaN is refused; the old one stays");
+					return;
+				}
 				Vector3 delta = value - m_position;
 				m_position = value;
 				foreach (Transform child in m_children)
@@ -213,7 +218,21 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		bool m_enabled = true;
+
+		/// <summary>As in Unity, a running script gets OnDisable when disabled and OnEnable when enabled again.</summary>
+		public bool enabled
+		{
+			get { return m_enabled; }
+			set
+			{
+				if (value == m_enabled)
+					return;
+				m_enabled = value;
+				if (this is MonoBehaviour)
+					Engine.SetEnabled((MonoBehaviour)this, value);
+			}
+		}
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -240,6 +240,15 @@ namespace UnityEngine
 				if (b.m_enableCalled) { b.m_enableCalled = false; Call(b, "OnDisable", null); }
 		}
 
+		/// <summary>OnDisable or OnEnable at once for a behaviour whose object is running.</summary>
+		internal static void SetEnabled(MonoBehaviour b, bool enabled)
+		{
+			if (enabled == b.m_enableCalled || !Running(b))
+				return;
+			b.m_enableCalled = enabled;
+			Call(b, enabled ? "OnEnable" : "OnDisable", null);
+		}
+
 		static void DestroyNow(GameObject go)
 		{
 			if (!go)
