@@ -50,7 +50,7 @@ public class AdsTests : GameTest
 	}
 
 	[Fact]
-	public void TheAdsBarShowsTheAppsInOrderAndOpensTheTappedOne()
+	public void TheAdsBarShowsTheAppsInOrderAndHidesAndShowsItsIcons()
 	{
 		Engine.LoadLevel("Menu");
 		Frame();
