@@ -558,7 +558,8 @@ public class GameController : MonoBehaviour, LevelInfo {
 		// loads.
 		PreviewLabs.PlayerPrefs.SetInt("CurrentScore", m_score);
 
-		int bestScore	= PreviewLabs.PlayerPrefs.GetInt("HighScore", 0);
+		// The best read at the start: a hit that beats it has already saved this round's score.
+		int bestScore	= highScore;
 
 		if(m_score > bestScore)
 		{

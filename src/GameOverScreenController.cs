@@ -27,7 +27,7 @@ public class GameOverScreenController : MonoBehaviour {
 	{
 		GameObject obj = GameObject.FindGameObjectWithTag("TGCustomAds");
 		
-		// Works without a TGCustomAds object, but ShowAds still reads the interval from it.
+		// Works without a TGCustomAds object; ShowAds then has no interval and shows no interstitial.
 		m_customAds	= (obj == null) ? null : obj.GetComponent<TGCustomAds>();
 		
 		if(m_customAds != null)
@@ -67,7 +67,7 @@ public class GameOverScreenController : MonoBehaviour {
 		// since the count resets to 0 after each one.
 		m_adsShowCount++;
 
-		if(m_adsShowCount >= m_customAds.GetFullScreenIntervalCount())
+		if(m_customAds != null && m_adsShowCount >= m_customAds.GetFullScreenIntervalCount())
 		{
 			m_adsShowCount = 0;
 			HZInterstitialAd.show ("default");

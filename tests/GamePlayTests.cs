@@ -180,6 +180,7 @@ public class GamePlayTests : GameTest
 	[Fact]
 	public void TheRoundEndsAfterTheLastArrowAndSavesTheScore()
 	{
+		Prefs.SetInt("HighScore", 10);
 		LoadStillGame();
 		HitAt(0.2f);
 		HitAt(0.2f);

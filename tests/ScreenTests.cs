@@ -75,6 +75,11 @@ public class ScreenTests : GameTest
 		Ads().m_fullScreenIntervalCount = 2;
 		Run(31.5f);
 		Assert.Equal(2, Count(shown));
+		Key(KeyCode.Escape);
+		Object.Destroy(Ads().gameObject);
+		Run(31.5f);
+		Assert.Single(All<GameOverScreenController>());
+		Assert.Equal(2, Count(shown));
 	}
 
 	[Fact]
