@@ -139,7 +139,7 @@ public class FullScreenAdController : MonoBehaviour {
     GameObject[] btnGOs = GameObject.FindGameObjectsWithTag("Button");
     for (int i = 0; i < btnGOs.Length; ++i)
     {
-      ButtonState btnState = (ButtonState)btnGOs[i].GetComponent<ButtonState>();
+      ButtonState btnState = btnGOs[i].GetComponent<ButtonState>();
       if (btnState != null)
       {
         // release the buttons
@@ -153,7 +153,7 @@ public class FullScreenAdController : MonoBehaviour {
     GameObject[] btnGOs = GameObject.FindGameObjectsWithTag("Button");
     for (int i = 0; i < btnGOs.Length; ++i)
     {
-      ButtonState btnState = (ButtonState)btnGOs[i].GetComponent<ButtonState>();
+      ButtonState btnState = btnGOs[i].GetComponent<ButtonState>();
       if (btnState != null)
       {
         // release the buttons

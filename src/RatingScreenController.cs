@@ -50,7 +50,7 @@ public class RatingScreenController : MonoBehaviour {
 		// Fills both lists with one placeholder per slot, so the indexed writes in
 		// CheckAndUpdateApps stay in range and empty slots hold a TGApp with a null link.
 		for(int index=0;index<m_AppGOsRandom.Count;++index) {
-			RatingScreenFeaturedApp appGo = (RatingScreenFeaturedApp)m_AppGOsRandom[index];
+			RatingScreenFeaturedApp appGo = m_AppGOsRandom[index];
 			appGo.m_appTitle.text = string.Empty;
 			appGo.m_appDescription.text = string.Empty;
 			m_allButtonImages.Add(0);
@@ -95,7 +95,7 @@ public class RatingScreenController : MonoBehaviour {
 				if(counter>=maxLength) {
 					break;
 				}
-				RatingScreenFeaturedApp featuredappGo = (RatingScreenFeaturedApp)m_AppGOsRandom[counter];
+				RatingScreenFeaturedApp featuredappGo = m_AppGOsRandom[counter];
 				if(customApp.m_imageTexture2D!=null) {
 					// Creating new material so we don't mess up the other material.
 					Material newsharedMat = new Material(featuredappGo.m_image.renderer.material);
@@ -297,7 +297,7 @@ public class RatingScreenController : MonoBehaviour {
 		GameObject[] allButtonsGameObjects = GameObject.FindGameObjectsWithTag("Button");
 		for (int gameObjectIndex=0; gameObjectIndex<allButtonsGameObjects.Length; ++gameObjectIndex) {
 			
-			ButtonState bState = (ButtonState)allButtonsGameObjects[gameObjectIndex].GetComponent<ButtonState>();
+			ButtonState bState = allButtonsGameObjects[gameObjectIndex].GetComponent<ButtonState>();
 			
 			if(bState!=null) {
 				bState.TouchUp();

@@ -43,7 +43,7 @@ public class TGAdTicker : MonoBehaviour {
 					m_index = 0;
 				}
 				
-				m_currentApp = (TGApp)m_customAds.m_appsWithIcon[m_index];
+				m_currentApp = m_customAds.m_appsWithIcon[m_index];
 				renderer.material.mainTexture = m_currentApp.m_imageTexture2D;
 			}
 		}

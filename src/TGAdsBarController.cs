@@ -69,7 +69,7 @@ public class TGAdsBarController : MonoBehaviour {
 				int maxLength = (appsWithIcon.Count > m_buttons.Length ? m_buttons.Length : appsWithIcon.Count);
 
 				for (int index=0; index<appsWithIcon.Count; ++index) {
-					TGApp customApp = (TGApp)appsWithIcon[index];
+					TGApp customApp = appsWithIcon[index];
 
 					counter++;
 					if(counter>=maxLength) {

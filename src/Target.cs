@@ -37,7 +37,7 @@ public class Target : MonoBehaviour {
 			float distanceBetween = Mathf.Abs(other.transform.position.y - transform.position.y);
 
 			for(int i = 0; i < m_ranges.Count; i++) {
-				if(distanceBetween <= (float)m_ranges[i]) {					
+				if(distanceBetween <= m_ranges[i]) {					
 					// Ring i is worth Count - i: i = 2 scores 8, i = 9 scores 1.
 					int points = m_ranges.Count - i;
 					if(i == 0 || i == 1) {	// 10 points
