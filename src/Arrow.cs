@@ -195,8 +195,6 @@ public class Arrow : MonoBehaviour
 		if( !m_focusObj )
 			return;
 
-		Vector3 temp = Camera.main.ScreenToWorldPoint( new Vector3( position.x, position.y, 0.0f ) );
-
 		m_MousePos = position;
 		m_ScreenMouse = Camera.main.ScreenToWorldPoint( new Vector3( m_MousePos.x, m_MousePos.y, 
 			this.transform.position.z - Camera.main.transform.position.z ) );

@@ -214,7 +214,7 @@ public class GameController : MonoBehaviour, LevelInfo {
 				
 				if(m_target.transform.position.y <= m_bottomY)
 				{
-					m_directionUp = true;;
+					m_directionUp = true;
 				}
 			}
 		}
@@ -474,7 +474,7 @@ public class GameController : MonoBehaviour, LevelInfo {
 			if(child.tag	== "fancylabel")
 			{
 				// Only the first child tagged "fancylabel" shows the score.
-				StartCoroutine(SetScoreFancyLabel(child.gameObject, score, label));
+				StartCoroutine(SetScoreFancyLabel(child, score, label));
 				
 				break;
 			}
@@ -580,7 +580,7 @@ public class GameController : MonoBehaviour, LevelInfo {
 		
 		m_bGameOver	= true;
 		
-		GameObject	obj	= (GameObject) Instantiate(m_gameOverScreenPrefab, m_gameOverScreenPrefab.transform.position, m_gameOverScreenPrefab.transform.rotation);
+		Instantiate(m_gameOverScreenPrefab, m_gameOverScreenPrefab.transform.position, m_gameOverScreenPrefab.transform.rotation);
 	}
 	
 	IEnumerator ShowHighScoreAnimation()

@@ -14,13 +14,13 @@ public class SoundManager : MonoBehaviour {
       // The key stores the inverse, so false means sound is on.
       soundEnabled = PreviewLabs.PlayerPrefs.GetBool("SoundDisabled") ? 0 : 1;
     }
-    return soundEnabled == 1 ? true : false;
+    return soundEnabled == 1;
   }
 
   public static void SetSoundEnabled(bool bEnabled)
   {
     soundEnabled = bEnabled ? 1 : 0;
-    PreviewLabs.PlayerPrefs.SetBool("SoundDisabled", bEnabled ? false : true);
+    PreviewLabs.PlayerPrefs.SetBool("SoundDisabled", !bEnabled);
     // Flush writes the setting out at once.
     PreviewLabs.PlayerPrefs.Flush();
   }
