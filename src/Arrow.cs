@@ -32,7 +32,7 @@ public class Arrow : MonoBehaviour
 	private Vector3 m_ScreenMouse;
 	private Vector3 m_MouseOffset;
 
-	private bool m_tagBool;
+	private bool m_bGrabbed;
 	private bool m_bMoveOnPath;
 	private bool m_bReleased;
 	private bool m_bTrackMouse;
@@ -184,7 +184,7 @@ public class Arrow : MonoBehaviour
 		m_offsetForPostion.x = screenMouse.x - this.transform.position.x;
 		m_offsetForPostion.y = screenMouse.y - this.transform.position.y;
 
-		m_tagBool = true;
+		m_bGrabbed = true;
 		m_focusObj = hit.transform.gameObject;
 		
 		TouchMovedAt( position );
@@ -310,14 +310,14 @@ public class Arrow : MonoBehaviour
 			float x = Mathf.Pow( ( 1.0f - t ), 2 ) * origin.x + 2.0f * ( 1.0f - t ) * t * control.x + ( t * t ) * destination.x;
 			float y = Mathf.Pow( ( 1.0f - t ), 2 ) * origin.y + 2.0f * ( 1.0f - t ) * t * control.y + ( t * t ) * destination.y;
 
-			Vector3 test = ( Vector3 )m_freeBezierPoints[0];
+			Vector3 point = ( Vector3 )m_freeBezierPoints[0];
 			m_freeBezierPoints.RemoveAt( 0 );
 
-			test.x = x;
-			test.y = y;
-			test.z = 0.0f;
+			point.x = x;
+			point.y = y;
+			point.z = 0.0f;
 
-			m_bezierPoints2.Add( test );
+			m_bezierPoints2.Add( point );
 
 			t += ( 1.0f / segments );
 		}
@@ -369,7 +369,7 @@ public class Arrow : MonoBehaviour
 
 	private void TouchUpAt( Vector3 position )
 	{
-		if( !m_tagBool )
+		if( !m_bGrabbed )
 			return;
 
 		// Multiplier is the 3D pull distance at release.
@@ -380,7 +380,7 @@ public class Arrow : MonoBehaviour
 
 		Vector.ZeroPointsInLine( m_line );
 		Vector.DrawLine3D( m_line );
-		m_tagBool = false;
+		m_bGrabbed = false;
 		m_bReleased = true;
 
 		// The arrow is destroyed and replaced two seconds after release even if still in flight.

@@ -168,7 +168,7 @@ public class FullScreenAdController : MonoBehaviour {
     m_bAdsDisplaying = bShow;
 		if(bShow)
 		{
-			bool bFlag = false;
+			bool bShown = false;
 			GameObject targetGO=GameObject.FindGameObjectWithTag("TGCustomAds");
 			if(targetGO!=null)
 			{
@@ -177,7 +177,7 @@ public class FullScreenAdController : MonoBehaviour {
         // parked off screen.
         if (customAds.m_fullScreenAdsReady == true && customAds.m_appForFullScreenAd != null)
 				{
-          bFlag = true;
+          bShown = true;
           // Plug in image into Polaroid
           m_bAdsDisplayed = true;
           m_imageGO.renderer.material.mainTexture = customAds.m_appForFullScreenAd.m_fullScreenImageTexture2D;
@@ -194,7 +194,7 @@ public class FullScreenAdController : MonoBehaviour {
           gameObject.transform.position = new Vector3(0.0f, gameObject.transform.position.y, gameObject.transform.position.z);
 				}
 			}
-			if(!bFlag)
+			if(!bShown)
 			{
 				m_bAdsDisplaying=false;
 				gameObject.transform.position = new Vector3(-100.0f, gameObject.transform.position.y, gameObject.transform.position.z);

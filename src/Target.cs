@@ -32,7 +32,7 @@ public class Target : MonoBehaviour {
 		if (other.tag == "Arrow") {
 			other.GetComponent<Arrow>().StopMoving();
 
-			bool bNotHitTargetCenter = false;
+			bool bHitRing = false;
 			// Only the vertical offset counts; horizontal offset is ignored.
 			float distanceBetween = Mathf.Abs(other.transform.position.y - transform.position.y);
 
@@ -71,14 +71,14 @@ public class Target : MonoBehaviour {
                                  new Vector3(0, 0, Camera.main.transform.position.z));
             }
 					}
-					bNotHitTargetCenter = true;
+					bHitRing = true;
 					m_gameController.ArrowHitIntoTarget(points*m_lastBullsEyeHit, transform.position);		
 					break;
 				}
 			}
 
 			// An arrow beyond the outermost ring scores 0 and ends the streak.
-			if(bNotHitTargetCenter == false) {
+			if(bHitRing == false) {
 				m_lastBullsEyeHit = 1;
 				m_gameController.ArrowHitIntoTarget(0, transform.position);  // Miss, hit somewhere else on the target.
 			}			
