@@ -288,8 +288,7 @@ public class Arrow : MonoBehaviour
 			angle = Mathf.PI + Mathf.Atan( yxDiff );
 		}
 		
-		// 57.29578 converts radians to degrees.
-		return - ( angle - Mathf.PI / 2.0f ) * 57.29578f;
+		return - ( angle - Mathf.PI / 2.0f ) * Mathf.Rad2Deg;
 	}	
 
 	void getQuadBezierPoints( Vector3 origin, Vector3 control, Vector3 destination, int segments, float xPixels )
